@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the game as a fresh process would: every static back to its first value, an
+/// empty save folder, a fixed random seed; then it plays the host's commands.
+/// </summary>
+public abstract class GameTest
+{
+    protected Host host;
+    protected readonly string prefsDir = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid());
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(prefsDir);
+        Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", prefsDir);
+        ResetStatics();
+    }
+
+    /// <summary>Ends this run of the game and starts a new one on the same saved progress.</summary>
+    protected void Restart()
+    {
+        ResetStatics();
+        Boot();
+    }
+
+    /// <summary>Every static field's first value, read before any test has played.</summary>
+    static readonly Dictionary<FieldInfo, object> s_initial = ReadStatics();
+
+    static Dictionary<FieldInfo, object> ReadStatics()
+    {
+        Dictionary<FieldInfo, object> values = new Dictionary<FieldInfo, object>();
+        foreach (Assembly assembly in new[] { typeof(SoundManager).Assembly, typeof(Engine).Assembly, typeof(Host).Assembly })
+            foreach (Type type in assembly.GetTypes())
+                if (!type.ContainsGenericParameters)
+                    foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly)
+                            values[f] = f.GetValue(null);
+        return values;
+    }
+
+    /// <summary>Arrays are copied and collections made anew, so no run sees what another left.</summary>
+    void ResetStatics()
+    {
+        foreach (KeyValuePair<FieldInfo, object> kv in s_initial)
+        {
+            object v = kv.Value;
+            if (v is Array)
+                v = ((Array)v).Clone();
+            else if (v is System.Collections.ICollection)
+                v = Activator.CreateInstance(v.GetType());
+            kv.Key.SetValue(null, v);
+        }
+        Engine.output = TextWriter.Null;
+        UnityEngine.Random.seed = 1;
+        host = new Host();
+    }
+
+    protected void Boot() { host.Boot(); }
+
+    /// <summary>Plays the commands and returns what they printed; no script may throw.</summary>
+    protected List<string> Do(params string[] commands)
+    {
+        int from = Engine.log.Count;
+        foreach (string command in commands)
+            host.Command(command);
+        List<string> printed = Engine.log.GetRange(from, Engine.log.Count - from);
+        Assert.DoesNotContain(printed, line => line.StartsWith("exception"));
+        return printed;
+    }
+
+    protected static GameObject Find(string name) { return GameObject.Find(name); }
+
+    protected static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+
+    /// <summary>The pop-up is on screen, not parked at x = -100.</summary>
+    protected static bool IsOpen(string name) { return Find(name).transform.position.x > -50; }
+}
