@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The main menu: its eight buttons, the version text, the help, options and stats pop-ups and the
-/// background. The pop-ups come first so they are parked before the menu may open one.
+/// background. Help and options come first, so they are parked before the menu may open one;
+/// stats comes after the menu, so it reads the progress the menu loaded.
 /// </summary>
 public static class MainScene
 {
@@ -34,6 +35,18 @@ public static class MainScene
         options.spriteSfxOn = Build.Art("sfx_on");
         options.spriteSfxOff = Build.Art("sfx_off");
 
+        GameObject camera = Build.Camera();
+        MainMenu menu = camera.AddComponent<MainMenu>();
+        menu.playButton = Build.Button("playButton", null, 0, 2);
+        menu.optionsButton = Build.Button("optionsButton", null, -12, -7);
+        menu.achievementsButton = Build.Button("achievementsButton", null, -6, -2);
+        menu.clothesButton = Build.Button("clothesButton", null, 6, -2);
+        menu.helpButton = Build.Button("helpButton", null, -8, -7);
+        menu.statsButton = Build.Button("statsButton", null, 8, -7);
+        menu.shareButton = Build.Button("shareButton", null, 12, -7);
+        menu.moreGamesButton = Build.Button("moreGamesButton", null, 12, 7);
+        Build.Sprite("hint", menu.moreGamesButton.transform, 0.5f, 0.5f, 0, 6);
+
         StatsManager stats = Build.Popup<StatsManager>("statsholder");
         Transform bg = Build.Sprite("bg", stats.transform, 0, 0, -1, 30).transform;
         stats.closeButton = Build.Button("closeButton", stats.transform, 12, 7, -2);
@@ -53,18 +66,6 @@ public static class MainScene
         stats.spriteClothes4 = Build.Art("clothes4");
         stats.spriteClothes5 = Build.Art("clothes5");
         stats.spriteClothes6 = Build.Art("clothes6");
-
-        GameObject camera = Build.Camera();
-        MainMenu menu = camera.AddComponent<MainMenu>();
-        menu.playButton = Build.Button("playButton", null, 0, 2);
-        menu.optionsButton = Build.Button("optionsButton", null, -12, -7);
-        menu.achievementsButton = Build.Button("achievementsButton", null, -6, -2);
-        menu.clothesButton = Build.Button("clothesButton", null, 6, -2);
-        menu.helpButton = Build.Button("helpButton", null, -8, -7);
-        menu.statsButton = Build.Button("statsButton", null, 8, -7);
-        menu.shareButton = Build.Button("shareButton", null, 12, -7);
-        menu.moreGamesButton = Build.Button("moreGamesButton", null, 12, 7);
-        Build.Sprite("hint", menu.moreGamesButton.transform, 0.5f, 0.5f, 0, 6);
 
         Build.Text("version", null, 14, -9);
         Build.Loading();

@@ -196,6 +196,8 @@ public class ButtonManager : ButtonHandler {
 			p_hit.transform.parent.GetComponent<HelpManager>().ChangeBg(0);
 			p_hit.transform.parent.GetComponent<PopUpTransition>().EndMe(p_transition);
 			p_hit.transform.parent.GetComponent<HelpManager>().parentManager.isSubMenuOpen = false;
+			if(Application.loadedLevelName == "main")
+				Camera.main.GetComponent<MainMenu>().isHelpOpen = false;
 		}
 	}
 

@@ -296,7 +296,7 @@ public class SoundManager : MonoBehaviour
     /// <summary>
     /// Saves money unless on the splash scene; a zero balance is never written.
     /// </summary>
-    void Disable()
+    void OnDisable()
     {
         if(Application.loadedLevelName == "splash")
             return;

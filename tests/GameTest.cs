@@ -24,11 +24,15 @@ public abstract class GameTest
     }
 
     /// <summary>Ends this run of the game and starts a new one on the same saved progress.</summary>
-    protected void Restart()
+    protected void Restart(string user = "Guest")
     {
         ResetStatics();
+        Kongregate.username = user;
         Boot();
     }
+
+    /// <summary>Saved progress of a player who has seen the help before.</summary>
+    protected static void Returning(string user = "Guest") { PlayerPrefs.SetInt(user + "_FIRST_TIME", 1); }
 
     /// <summary>Every static field's first value, read before any test has played.</summary>
     static readonly Dictionary<FieldInfo, object> s_initial = ReadStatics();
@@ -78,6 +82,8 @@ public abstract class GameTest
     protected static GameObject Find(string name) { return GameObject.Find(name); }
 
     protected static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+
+    protected static string SpriteOf(string name) { return Get<SpriteRenderer>(name).sprite.name; }
 
     /// <summary>The pop-up is on screen, not parked at x = -100.</summary>
     protected static bool IsOpen(string name) { return Find(name).transform.position.x > -50; }
