@@ -28,7 +28,7 @@ public class AchievementManager : ButtonManager
 		 "Buy Gold Robo Runner", 	"Buy Blue Robo Runner", 	"Buy Green Robo Runner", 	"Buy Red Robo Runner", 		"Buy White Robo Runner"
 	};
 	protected string[] listValueStrings = {
-		 "100",  "10000",  "100000",
+		 "1000",  "10000",  "100000",
 		 "50",  "500",  "5000",
 		 "100", "1000", "10000",
 		 "100", "1000", "10000",

@@ -83,6 +83,16 @@ public abstract class GameTest
 
     protected static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
+    /// <summary>The object at a path a/b/c, the first name found in the scene, the rest its children.</summary>
+    protected static Transform At(string path)
+    {
+        string[] names = path.Split('/');
+        Transform t = GameObject.Find(names[0]).transform;
+        for (int i = 1; i < names.Length; i++)
+            t = t.FindChild(names[i]);
+        return t;
+    }
+
     protected static string SpriteOf(string name) { return Get<SpriteRenderer>(name).sprite.name; }
 
     /// <summary>The pop-up is on screen, not parked at x = -100.</summary>
