@@ -14,6 +14,7 @@ public class Host
         Engine.AddScene("splash", 0, SplashScene.Create);
         Engine.AddScene("main", 1, MainScene.Create);
         Engine.AddScene("achievements", 2, AchievementsScene.Create);
+        Engine.AddScene("clothes", 3, ClothesScene.Create);
     }
 
     public void Boot()
