@@ -15,6 +15,7 @@ public class Host
         Engine.AddScene("main", 1, MainScene.Create);
         Engine.AddScene("achievements", 2, AchievementsScene.Create);
         Engine.AddScene("clothes", 3, ClothesScene.Create);
+        Engine.AddScene("game", 4, GameScene.Create);
     }
 
     public void Boot()

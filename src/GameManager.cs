@@ -519,6 +519,7 @@ public class GameManager : ButtonManager
                                 s_state = STATE_RATE;
                             }
                         }
+                        else StartCoroutine(CreateStars());
                     }
                     UpdateLevelText();
                     

@@ -95,6 +95,10 @@ public abstract class GameTest
 
     protected static string SpriteOf(string name) { return Get<SpriteRenderer>(name).sprite.name; }
 
-    /// <summary>The pop-up is on screen, not parked at x = -100.</summary>
-    protected static bool IsOpen(string name) { return Find(name).transform.position.x > -50; }
+    /// <summary>The pop-up is on screen, not parked off it.</summary>
+    protected static bool IsOpen(string name)
+    {
+        float x = Camera.main.WorldToScreenPoint(Find(name).transform.position).x;
+        return x >= 0 && x <= Screen.width;
+    }
 }
