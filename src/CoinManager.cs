@@ -24,6 +24,7 @@ public class CoinManager : MonoBehaviour
 		if (p_col.name.Contains ("player"))
 		{
 			animation.Play ();
+			StartCoroutine (DestroyOnFinish ());
 		}
 	}
 }
