@@ -67,12 +67,13 @@ public static class ClothesScene
         menu.clothesStyle6Button = outfits[5];
 
         menu.m_boosterGo = Build.Obj("holder_booster", shop, 0, 0);
+        string[] buttons = { "addBarButton", "addBarDashPowerButton", "addBarDashTimeButton", "addBarGlideButton" };
         GameObject[] buy = new GameObject[4];
         for (int i = 0; i < 4; i++)
         {
             GameObject card = Build.Obj("" + (i + 1), menu.m_boosterGo.transform, 5 * i, 0);
             card.AddComponent<BoxCollider>();
-            buy[i] = Build.Button("buy", card.transform, 0, 3);
+            buy[i] = Build.Button(buttons[i], card.transform, 0, 3);
             Build.Text("normal", Build.Obj("price", card.transform, 0, 5).transform, 0, 0);
             Transform bars = Build.Obj("bars", card.transform, 0, 0).transform;
             for (int b = 1; b <= 10; b++)

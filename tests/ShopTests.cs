@@ -54,15 +54,15 @@ public class ShopTests : GameTest
         EnterShop(350, 1);
         Do("tap upgradesButton");
         Assert.Contains("shophandler/holder_booster/2/price/normal = 1000", Do("show"));
-        Assert.Equal(0.5f, At("holder_booster/2/buy").GetComponent<SpriteRenderer>().color.r);
-        Do("tap holder_booster/1/buy");
+        Assert.Equal(0.5f, At("holder_booster/2/addBarDashPowerButton").GetComponent<SpriteRenderer>().color.r);
+        Do("tap addBarButton");
         Assert.Equal(2, Order("holder_booster/1/bars/bar1"));
         Assert.Equal(-1, Order("holder_booster/1/bars/bar2"));
         Assert.Equal(250, PlayerStats.s_money);
         Assert.Equal(1, PlayerPrefs.GetInt("Guest_JUMP_POWER", 0));
         Assert.Equal(1, AchievementListener.s_upgrades1);
         Assert.Equal("200", At("holder_booster/1/price/normal").GetComponent<TextMesh>().text);
-        Do("tap holder_booster/2/buy");
+        Do("tap addBarDashPowerButton");
         Assert.Equal(250, PlayerStats.s_money);
     }
 
@@ -75,7 +75,7 @@ public class ShopTests : GameTest
         Assert.Equal(2, Order("holder_booster/4/bars/bar10"));
         Assert.False(BoosterManager.s_canBuyGlideExpertise);
         Assert.True(CanBuyManager.Instance.GetProduct(104).isBought);
-        Do("tap holder_booster/4/buy");
+        Do("tap addBarGlideButton");
         Assert.Equal(99999, PlayerStats.s_money);
         Assert.Equal(10, PlayerPrefs.GetInt("Guest_GLIDE_POWER", 0));
     }
