@@ -132,16 +132,24 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void LoginSwitchesToTheNewUsersCountersAndTiers()
+    public void LoginSwitchesToTheNewUsersCountersTiersAndProgress()
     {
         PlayerPrefs.SetString("Alice_ACH_JUMPS", "60");
+        PlayerPrefs.SetString("Alice_MONEY", "500");
+        PlayerPrefs.SetInt("Alice_PLAYER_LEVEL", 6);
+        Returning("Alice");
+        Returning("Bob");
         Boot();
-        Do("login Alice");
+        Do("login Alice", "tap helpholder/closeButton", "tap achievementsButton", "wait 1", "tap backToMainButton", "wait 1");
         Assert.Equal(60, AchievementListener.s_jumps);
         Assert.True(AchievementManager.listObjectiveBool[3]);
-        Do("login Bob");
+        Assert.Equal(500, PlayerStats.s_money);
+        Assert.Equal(6, PlayerStats.s_level);
+        Do("login Bob", "tap achievementsButton", "wait 1", "tap backToMainButton", "wait 1");
         Assert.Equal(0, AchievementListener.s_jumps);
         Assert.False(AchievementManager.listObjectiveBool[3]);
+        Assert.Equal(0, PlayerStats.s_money);
+        Assert.Equal(1, PlayerStats.s_level);
     }
 
     [Fact]
