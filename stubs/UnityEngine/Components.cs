@@ -165,7 +165,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public float clipLength = 0.3f;
-        public string lastPlayed;
         float m_playEnd = -1f;
 
         public bool isPlaying { get { return Time.time < m_playEnd; } }
@@ -174,7 +173,6 @@ namespace UnityEngine
 
         public bool Play(string clipName)
         {
-            lastPlayed = clipName;
             m_playEnd = Time.time + clipLength;
             return true;
         }

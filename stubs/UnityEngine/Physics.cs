@@ -18,16 +18,14 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
         public Vector3 center;
 
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                return new Bounds(transform.position + Vector3.Scale(center, s), Abs(Vector3.Scale(size, s)));
-            }
-        }
+        public override Bounds bounds { get { return Box(transform, size, center); } }
 
-        internal static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
+        /// <summary>A box of that size and centre, scaled and moved with the transform.</summary>
+        internal static Bounds Box(Transform t, Vector3 size, Vector3 center)
+        {
+            Vector3 s = t.lossyScale, box = Vector3.Scale(size, s);
+            return new Bounds(t.position + Vector3.Scale(center, s), new Vector3(Math.Abs(box.x), Math.Abs(box.y), Math.Abs(box.z)));
+        }
     }
 
     public class Collider2D : Behaviour
@@ -42,15 +40,7 @@ namespace UnityEngine
         public Vector2 size = Vector2.one;
         public Vector2 center;
 
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                Vector3 box = BoxCollider.Abs(Vector3.Scale(new Vector3(size.x, size.y, 0), s));
-                return new Bounds(transform.position + Vector3.Scale(new Vector3(center.x, center.y, 0), s), box);
-            }
-        }
+        public override Bounds bounds { get { return BoxCollider.Box(transform, size, center); } }
     }
 
     public class Rigidbody2D : Component

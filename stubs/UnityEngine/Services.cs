@@ -47,7 +47,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float timeScale = 1f;
         public static float deltaTime { get { return Engine.FrameTime; } }
         public static float fixedDeltaTime { get { return Engine.FrameTime; } }
         public static int frameCount { get { return Engine.frameCount; } }
@@ -222,7 +221,6 @@ namespace UnityEngine
             catch (AggregateException) { }
         }
 
-        public bool isDone { get { return m_task.IsCompleted; } }
         public string text { get { return m_task.Status == TaskStatus.RanToCompletion ? m_task.Result : ""; } }
         public string error { get { return m_task.IsFaulted ? m_task.Exception.InnerException.Message : null; } }
     }
