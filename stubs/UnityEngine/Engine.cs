@@ -245,9 +245,6 @@ namespace UnityEngine
             WWW www = c.wait as WWW;
             if (www != null)
                 www.Wait();
-            Coroutine other = c.wait as Coroutine;
-            if (other != null)
-                return other.done;
             return frameCount >= c.resumeFrame;
         }
 
