@@ -47,10 +47,8 @@ public class ComponentTests : GameTest
     [Fact]
     public void DashEffectShowsAndStepsOnlyWhileDashing()
     {
-        Returning();
         PlayerPrefs.SetInt("Guest_DASH_POWER", 10);
-        Boot();
-        Do("key escape", "tap playButton", "wait 4.5");
+        StartRun();
         Renderer dash = Find("dash").renderer;
         Assert.False(dash.enabled);
         Assert.Equal(new Vector2(1 / 3f, 1 / 3f), dash.sharedMaterial.GetTextureScale("_MainTex"));

@@ -68,6 +68,16 @@ public abstract class GameTest
 
     protected void Boot() { host.Boot(); }
 
+    /// <summary>From the main menu through the countdown into play; the launch ad is closed first.</summary>
+    protected void StartRun()
+    {
+        Returning();
+        Boot();
+        Do("key escape", "tap playButton", "wait 4.5");
+        Assert.Equal(GameManager.STATE_PLAY, GameManager.s_state);
+    }
+
+
     /// <summary>Plays the commands and returns what they printed; no script may throw.</summary>
     protected List<string> Do(params string[] commands)
     {

@@ -9,15 +9,6 @@ public class GameTests : GameTest
     static GameManager Game { get { return Camera.main.GetComponent<GameManager>(); } }
     static ControlPlayer Runner { get { return Find("player").GetComponent<ControlPlayer>(); } }
 
-    /// <summary>From the main menu through the countdown into play; the launch ad is closed first.</summary>
-    void StartRun()
-    {
-        Returning();
-        Boot();
-        Do("key escape", "tap playButton", "wait 4.5");
-        Assert.Equal(GameManager.STATE_PLAY, GameManager.s_state);
-    }
-
     /// <summary>Plays on without touching until the results have rolled up.</summary>
     List<string> RunToResults()
     {
