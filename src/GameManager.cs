@@ -411,9 +411,9 @@ public class GameManager : ButtonManager
 					{
 						if(CBUIManager.AD_COUNTER % 2 != 0)
 						{
-							if(AdColony.IsVideoAvailable("ADCOLONY_ZONE_ID")){
+							if(AdColony.IsVideoAvailable(CBUIManager.ZONE_ID_1)){
                         		Debug.Log("Play AdColony Video");
-		                        AdColony.ShowVideoAd("ADCOLONY_ZONE_ID");
+		                        AdColony.ShowVideoAd(CBUIManager.ZONE_ID_1);
 		                    }
 		                    else 
 		                    {

@@ -192,8 +192,8 @@ public class GameTests : GameTest
         {
             List<string> printed = RunToResults();
             Assert.Equal(run % 3 != 0, printed.Contains("banner ad shown"));
-            Assert.Equal(run % 3 == 0, printed.Contains("Chartboost interstitial shown"));
-            Assert.Equal(run == 3, printed.Contains("Video Not Available-----!!!! Show Interstitials"));
+            Assert.Equal(run == 3, printed.Contains("AdColony video shown: " + CBUIManager.ZONE_ID_1));
+            Assert.Equal(run == 6, printed.Contains("Chartboost interstitial shown"));
             Do("tap resultsholder/restartLevelButton", "wait 4");
         }
         RunToResults();
