@@ -345,7 +345,7 @@ public class AchievementListener : AchievementManager
 
     /// <summary>
     /// Adds p_val to the matching counter, except for survive seconds, which keeps a maximum. The
-    /// new total is then checked against the next locked tier. A negative p_val lowers the counter,
+    /// new total is then checked against the locked tiers. A negative p_val lowers the counter,
     /// but tiers that are already unlocked stay unlocked.
     /// </summary>
     public void AddAchievementValue(long p_val, eAchievementCheckers p_checker)
@@ -468,9 +468,9 @@ public class AchievementListener : AchievementManager
     // Returns true if we can update
     private bool CanUpdateAchievementStatus(int p_index, ref long p_curVal, eAchievementCheckers p_checker)
     {
-        // A tier that is still locked returns true whether or not its threshold was reached. This
-        // stops the chain in CheckIfAchievementDone at the first locked tier. An already unlocked
-        // tier returns false, so the chain moves on to the next one.
+        // A tier that is still locked and not reached returns true. This stops the chain in
+        // CheckIfAchievementDone there. A tier that is already unlocked, or is reached and unlocked
+        // now, returns false, so the chain moves on to the next one.
         if (listObjectiveBool[p_index] == false)
         {
             long val = 0;
@@ -480,6 +480,7 @@ public class AchievementListener : AchievementManager
             if (p_curVal >= val)
             {
                 UnlockAchievement(p_index, p_curVal, p_checker);
+                return false;
             }
 
             return true;
@@ -494,10 +495,10 @@ public class AchievementListener : AchievementManager
     private void CheckIfAchievementDone(ref long p_curVal, long p_addedValue, eAchievementCheckers p_checker)
     {
         bool isUpdate = false;
-        // The || chain short-circuits. Once a tier returns true (it was still locked), the later
-        // tiers are not evaluated. So each call looks only at the lowest locked tier and can
-        // unlock at most one tier. Tiers must therefore be listed from lowest to highest index
-        // within each case.
+        // The || chain short-circuits. Once a tier returns true (it is locked and not reached),
+        // the later tiers are not evaluated. So each call unlocks every tier the total has
+        // reached, up to the first one it has not. Tiers must therefore be listed from lowest to
+        // highest index within each case.
         switch (p_checker)
         {
             case eAchievementCheckers.ACH_METERS:

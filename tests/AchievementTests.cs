@@ -31,16 +31,20 @@ public class AchievementTests : GameTest
     }
 
     [Fact]
-    public void OneAdditionPaysForOneTierOnly()
+    public void OneAdditionPaysForEveryTierItPasses()
     {
         Returning();
         Boot();
-        Listener.AddAchievementValue(5000, Checker.ACH_JUMPS);
-        Assert.Equal(2, PlayerStats.s_multiplier);
-        Assert.Single(Object.FindObjectsOfType<Notifier>());
-        Listener.AddAchievementValue(1, Checker.ACH_JUMPS);
-        Assert.Equal(2, PlayerStats.s_multiplier);
+        Listener.AddAchievementValue(600, Checker.ACH_JUMPS);
+        Assert.Equal(3, PlayerStats.s_multiplier);
+        Assert.Equal(2, Object.FindObjectsOfType<Notifier>().Length);
+        Assert.False(AchievementManager.listObjectiveBool[5]);
+        Listener.AddAchievementValue(4400, Checker.ACH_JUMPS);
+        Assert.Equal(4, PlayerStats.s_multiplier);
         Assert.True(AchievementManager.listObjectiveBool[5]);
+        Listener.AddAchievementValue(1, Checker.ACH_JUMPS);
+        Assert.Equal(4, PlayerStats.s_multiplier);
+        Assert.Equal(4, PlayerPrefs.GetInt("Guest_MULTIPLIER", 0));
     }
 
     [Fact]
