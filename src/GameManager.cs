@@ -300,6 +300,8 @@ public class GameManager : ButtonManager
 				{
 					expBarTransform.localScale = new Vector3(3, 0.001f, 1);
 					resultsText.FindChild("exp").GetComponent<TextMesh>().text = "MAX LEVEL";
+					UpdateLevelText();
+					levelText.text = string.Empty + PlayerStats.s_level;
 					break;
 				}
 				
@@ -377,9 +379,8 @@ public class GameManager : ButtonManager
 	                // Distance counts from the player's start x at half scale: x = 29.17 gives 20.
 	                m_runScore = (m_playerBody.position.x + 10.83001f) * 0.5f;
 	                distanceText.text = string.Empty + (int)m_runScore;
-	                // fixedDeltaTime is added once per frame, so this counts frames times the
-	                // fixed step, not real seconds.
-	                m_runTime += Time.fixedDeltaTime;
+	                // The frame's time is added once per frame, so this counts real seconds.
+	                m_runTime += Time.deltaTime;
 	            }
     		break;
 
