@@ -53,7 +53,8 @@ public class FreeMoney : ButtonManager {
 	}
 	
 	void Close() {
-		Camera.main.GetComponent<ClothesMenu>().isFreeMoneyOpen = false;
+		if(Application.loadedLevelName == "clothes")
+			Camera.main.GetComponent<ClothesMenu>().isFreeMoneyOpen = false;
 		transform.GetComponent<PopUpTransition>().EndMe(4);
 		transform.GetComponent<ButtonManager>().parentManager.isSubMenuOpen = false;
 		transform.GetComponent<ButtonManager>().parentManager = null;

@@ -64,7 +64,7 @@ public class PlayerStats : MonoBehaviour {
 	/// </summary>
 	public static long GetNextExp(int p_level)
 	{
-		return (long)(Mathf.Pow(p_level, 5) + (p_level * 300));
+		return (long)(System.Math.Pow(p_level, 5) + (p_level * 300));
 	}
 	
 	public static void InitializeValues()

@@ -20,6 +20,7 @@ public class PopUpTransition : Transition {
 	/// 0.
 	/// </summary>
 	public void StartMe(int p_transition) {
+		StopAllCoroutines();
 
 		if(Application.loadedLevelName == "game") {
 			transform.localPosition = new Vector3(0, 0, 10);
