@@ -467,13 +467,13 @@ public class GameManager : ButtonManager
 		            // Experience is saved at once as the full total. The roll after this only
 		            // animates the display toward it.
 		            m_prevExp = PlayerStats.s_exp;
-                    m_totalExp = PlayerStats.s_exp + (m_runScore * PlayerStats.s_multiplier);
+                    m_totalExp = PlayerStats.s_exp + GetScore();
                     PlayerStats.s_exp = (long)m_totalExp;
 			        PlayerPrefs.SetString(Kongregate.username + "_PLAYER_EXP", "" + PlayerStats.s_exp);
   
-                    if(PlayerStats.s_highestScore < (int)(m_runScore * PlayerStats.s_multiplier))
+                    if(PlayerStats.s_highestScore < GetScore())
                     {
-                    	PlayerStats.SetHighestScore((int)(m_runScore * PlayerStats.s_multiplier));
+                    	PlayerStats.SetHighestScore(GetScore());
                     }
 					
 					if(PlayerStats.s_longestRun < (int)m_runScore)
