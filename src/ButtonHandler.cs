@@ -30,7 +30,7 @@ public class ButtonHandler : MonoBehaviour {
 	/// skips this. s_isLoadingOpen makes UniversalClick refuse further clicks. Loading "game" waits
 	/// an extra 0.5 s.
 	/// </summary>
-	public IEnumerator WaitLang(string p_level, bool p_isRestart) {
+	public IEnumerator WaitLoadLevel(string p_level, bool p_isRestart) {
 		if (!p_isRestart) {
 			GameManager.s_isLoadingOpen = true;
 			GameObject loading = GameObject.Find ("loading");

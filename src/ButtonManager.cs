@@ -398,7 +398,7 @@ public class ButtonManager : ButtonHandler {
 		}
 	}
 
-	public void ListenRestartLevel1(RaycastHit2D p_hit)
+	public void ListenRestartLevel(RaycastHit2D p_hit)
 	{
 		if(UniversalClick(p_hit.transform,1))
 		{
@@ -428,7 +428,7 @@ public class ButtonManager : ButtonHandler {
 		if(GameManager.s_state != 3)
 			return;
 	
-		GameObject.Find("pauseholder").GetComponent<PauseManager>().ToggleRenrere(GameObject.Find("pauseholder").transform, true);
+		GameObject.Find("pauseholder").GetComponent<PauseManager>().ToggleRenderers(GameObject.Find("pauseholder").transform, true);
         bool l_isShoppable = CanBuyManager.Instance.CanBuySomething();
         GameObject.FindWithTag("PAUSE_TAG").GetComponent<PauseManager>().ChangeShopable(l_isShoppable);
         GameObject.FindWithTag("Player").GetComponent<Controls>().PauseMe();
@@ -446,7 +446,7 @@ public class ButtonManager : ButtonHandler {
 			if(GameManager.s_state != 3)
 				return;
 
-			GameObject.Find("pauseholder").GetComponent<PauseManager>().ToggleRenrere(GameObject.Find("pauseholder").transform, true);
+			GameObject.Find("pauseholder").GetComponent<PauseManager>().ToggleRenderers(GameObject.Find("pauseholder").transform, true);
             bool l_isShoppable = CanBuyManager.Instance.CanBuySomething();
             GameObject.FindWithTag("PAUSE_TAG").GetComponent<PauseManager>().ChangeShopable(l_isShoppable);
 			GameObject.FindWithTag("Player").GetComponent<Controls>().PauseMe();
@@ -647,8 +647,8 @@ public class ButtonManager : ButtonHandler {
 
     public void LoadLevel(string p_level, bool p_isRestart)
 	{
-		// Scene loads always go through the WaitLang coroutine rather than loading at once.
-		StartCoroutine(WaitLang(p_level, p_isRestart));
+		// Scene loads always go through the WaitLoadLevel coroutine rather than loading at once.
+		StartCoroutine(WaitLoadLevel(p_level, p_isRestart));
 	}
 
     public void OpenURL(String p_url)

@@ -459,7 +459,7 @@ public class GameManager : ButtonManager
 	                    ((TextMesh) resultsText.GetChild(i).GetComponent<TextMesh>()).renderer.enabled = true;
 	                }
 	                
-	                GameObject.Find("resultsholder").GetComponent<ResultsManager>().ToggleRenrere(GameObject.Find("resultsholder").transform, true);
+	                GameObject.Find("resultsholder").GetComponent<ResultsManager>().ToggleRenderers(GameObject.Find("resultsholder").transform, true);
 					var canbuy = CanBuyManager.Instance.CanBuySomething();
 	                GameObject.FindWithTag("RESULTS_TAG").GetComponent<ResultsManager>().ChangeShopable(canbuy);
 	                LoadSubMenu("resultsholder", 1);
@@ -546,7 +546,7 @@ public class GameManager : ButtonManager
 		if(!p_isFocus)
 		{
 			s_state = STATE_PAUSED;
-			GameObject.Find("pauseholder").GetComponent<PauseManager>().ToggleRenrere(GameObject.Find("pauseholder").transform, true);
+			GameObject.Find("pauseholder").GetComponent<PauseManager>().ToggleRenderers(GameObject.Find("pauseholder").transform, true);
 			var canbuy = CanBuyManager.Instance.CanBuySomething();
 			GameObject.FindWithTag("PAUSE_TAG").GetComponent<PauseManager>().ChangeShopable(canbuy);
 			GameObject.FindWithTag("Player").GetComponent<Controls>().PauseMe();

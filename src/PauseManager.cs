@@ -20,7 +20,7 @@ public class PauseManager : ButtonManager
     /// Turns every renderer in the hierarchy on or off recursively, so the pause panel is hidden
     /// without being deactivated.
     /// </summary>
-    public void ToggleRenrere(Transform p_trans, bool p_toggle)
+    public void ToggleRenderers(Transform p_trans, bool p_toggle)
     {
         if (p_trans.renderer != null)
         {
@@ -29,7 +29,7 @@ public class PauseManager : ButtonManager
 
         foreach (Transform t in p_trans)
         {
-            ToggleRenrere(t, p_toggle);
+            ToggleRenderers(t, p_toggle);
         }
     }
 
@@ -40,7 +40,7 @@ public class PauseManager : ButtonManager
         hintOrigScale = Vector3.zero;
 
         // Starts hidden; scripts keep running while its renderers are off.
-        ToggleRenrere(this.transform, false);
+        ToggleRenderers(this.transform, false);
     }
 
     public void StopAnimateHint()
@@ -154,7 +154,7 @@ public class PauseManager : ButtonManager
                 ListenPausePlay(hit);
 
             else if (go == restartLevelButton)
-                ListenRestartLevel1(hit);
+                ListenRestartLevel(hit);
             
 			else if (go == clothesButton)
 				ListenClothes(hit);

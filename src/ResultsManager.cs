@@ -19,18 +19,18 @@ public class ResultsManager : ButtonManager {
 	/// Recursively enables or disables every renderer under p_trans; objects without a renderer are
 	/// skipped.
 	/// </summary>
-	public void ToggleRenrere (Transform p_trans, bool p_toggle) {
+	public void ToggleRenderers (Transform p_trans, bool p_toggle) {
 		if(p_trans.renderer != null) {
 			p_trans.renderer.enabled = p_toggle;
 		}
 		foreach(Transform child in p_trans) {
-			ToggleRenrere(child, p_toggle);
+			ToggleRenderers(child, p_toggle);
 		}
 	}
 	
 	void Start () {
 		Initialize();
-		ToggleRenrere(transform, false);
+		ToggleRenderers(transform, false);
 		// Zero marks the hint scale as not yet captured; AnimateHint records the real scale on its
 		// first run.
 		hintOrigScale = Vector3.zero;
@@ -138,7 +138,7 @@ public class ResultsManager : ButtonManager {
 		if(hit) {
 			GameObject hittedObject = hit.transform.gameObject;
 			if(hittedObject == restartLevelButton) {
-				ListenRestartLevel1(hit);
+				ListenRestartLevel(hit);
 			} else if(hittedObject == homeButton) {
 				ListenBackToMain(hit);
 			} else if(hittedObject == clothesButton) {
