@@ -84,8 +84,8 @@ public class AnimatedTiledTexture : MonoBehaviour {
 		index = ComputeIndex(p_min + curr);
 		
 		while (true) {
-			// While s_state is 1 the current frame is held, not advanced.
-			if (GameManager.s_state == 1) {
+			// While the game is paused the current frame is held, not advanced.
+			if (GameManager.s_state == GameManager.STATE_PAUSED) {
 				yield return new WaitForEndOfFrame();
 				continue;
 			}

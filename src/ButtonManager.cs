@@ -388,12 +388,12 @@ public class ButtonManager : ButtonHandler {
 	{
 		if(UniversalClick(p_hit.transform,1))
 		{
-			// Resuming uses transition 2 and sets s_state to 2. Music returns to full volume after
+			// Resuming eases out and sets s_state to STATE_READY. Music returns to full volume after
 			// the pause lowered it to 0.25.
 			p_hit.transform.parent.GetComponent<PopUpTransition>().EndMe(2);
 			parentManager.isSubMenuOpen = false;
 			p_hit.transform.parent.GetComponent<PauseManager>().StopAnimateHint();
-			GameManager.s_state = 2;
+			GameManager.s_state = GameManager.STATE_READY;
 			SoundManager.instance.bgmSrc.volume = 1.0f;
 		}
 	}
@@ -423,19 +423,19 @@ public class ButtonManager : ButtonHandler {
 	public void ListenPause(Transform p_trans)
 	{
 		// Input version of the pause button: it skips the UniversalClick check and pauses only
-		// while s_state is 3.
+		// while s_state is STATE_PLAY.
 		UniversalBackdoorClick(p_trans, 1);
-		if(GameManager.s_state != 3)
+		if(GameManager.s_state != GameManager.STATE_PLAY)
 			return;
 	
 		GameObject.Find("pauseholder").GetComponent<PauseManager>().ToggleRenderers(GameObject.Find("pauseholder").transform, true);
         bool l_isShoppable = CanBuyManager.Instance.CanBuySomething();
         GameObject.FindWithTag("PAUSE_TAG").GetComponent<PauseManager>().ChangeShopable(l_isShoppable);
         GameObject.FindWithTag("Player").GetComponent<Controls>().PauseMe();
-        // Pausing sets s_state to 1, which also makes a second pause call return early, and lowers
+        // Pausing sets s_state to STATE_PAUSED, which also makes a second pause call return early, and lowers
         // music to a quarter volume.
         LoadSubMenu("pauseholder", 1);
-        GameManager.s_state = 1;
+        GameManager.s_state = GameManager.STATE_PAUSED;
         SoundManager.instance.bgmSrc.volume = 0.25f;
 	}
 
@@ -443,7 +443,7 @@ public class ButtonManager : ButtonHandler {
 	{
 		if(UniversalClick(p_hit.transform,1))
 		{
-			if(GameManager.s_state != 3)
+			if(GameManager.s_state != GameManager.STATE_PLAY)
 				return;
 
 			GameObject.Find("pauseholder").GetComponent<PauseManager>().ToggleRenderers(GameObject.Find("pauseholder").transform, true);
@@ -451,7 +451,7 @@ public class ButtonManager : ButtonHandler {
             GameObject.FindWithTag("PAUSE_TAG").GetComponent<PauseManager>().ChangeShopable(l_isShoppable);
 			GameObject.FindWithTag("Player").GetComponent<Controls>().PauseMe();
 			LoadSubMenu("pauseholder", 1);
-			GameManager.s_state = 1;
+			GameManager.s_state = GameManager.STATE_PAUSED;
 			SoundManager.instance.bgmSrc.volume = 0.25f;
 		}
 	}

@@ -91,7 +91,7 @@ public class CBUIManager : MonoBehaviour
 							objectGame.LoadLevel("main", false);
 						}
 					}
-					else if(GameManager.s_state == 3)
+					else if(GameManager.s_state == GameManager.STATE_PLAY)
 					{
 						ControlPlayer.s_isPauseOnDown = true;
 						Camera.main.GetComponent<GameManager>().Pause();
@@ -113,7 +113,7 @@ public class CBUIManager : MonoBehaviour
 		else if (Input.GetKeyUp(KeyCode.Menu))
 				{
 					if(Application.loadedLevelName == "game"
-					&& GameManager.s_state == 3)
+					&& GameManager.s_state == GameManager.STATE_PLAY)
 					{
 						ControlPlayer.s_isPauseOnDown = true;
 						Camera.main.GetComponent<GameManager>().Pause();

@@ -67,7 +67,7 @@ public class ControlPlayer : Controls {
 
 	void Awake()
 	{
-		PlayerStats.s_state = 1; 
+		PlayerStats.s_state = PlayerStats.STATE_NORMAL; 
 		
 		trail4.renderer.sortingOrder = 2;
 		m_camera = Camera.main.transform;
@@ -102,7 +102,7 @@ public class ControlPlayer : Controls {
 	
 	// Update is called once per frame
 	void Update () {
-		if (GameManager.s_state == 3)
+		if (GameManager.s_state == GameManager.STATE_PLAY)
 		{
 			if (!isGrounded)
 			{
@@ -152,13 +152,13 @@ public class ControlPlayer : Controls {
 				isOverPauseButton = false;
 			}
 		}
-		else if (GameManager.s_state == 2)
+		else if (GameManager.s_state == GameManager.STATE_READY)
 		{
 			isOverPauseButton = false;
 		}
 		
-		// Movement, input and death checks run only while GameManager.s_state is 3.
-		if (GameManager.s_state != 3)
+		// Movement, input and death checks run only while GameManager.s_state is STATE_PLAY.
+		if (GameManager.s_state != GameManager.STATE_PLAY)
 			return;
 		
 		MoveHandler();

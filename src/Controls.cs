@@ -140,7 +140,7 @@ public class Controls : PlayerStats {
 	/// </summary>
 	private void Jump()
 	{
-		if (PlayerStats.s_state == 0)
+		if (PlayerStats.s_state == PlayerStats.STATE_DEAD)
 			return;
 		
 		if (isOverPauseButton)
@@ -207,7 +207,7 @@ public class Controls : PlayerStats {
 			return;
 		}
 		
-		if (PlayerStats.s_state == 0 )
+		if (PlayerStats.s_state == PlayerStats.STATE_DEAD )
 		{
 			m_isFloat = false;
 			return;
@@ -286,7 +286,7 @@ public class Controls : PlayerStats {
 	/// </summary>
 	public void MoveForward()
 	{
-		if (GameManager.s_state != 3)	// if paused, cancel
+		if (GameManager.s_state != GameManager.STATE_PLAY)	// if paused, cancel
 			return;
 
 		ChangeSpeed(speed + speedIncrementOvertime);
@@ -294,10 +294,10 @@ public class Controls : PlayerStats {
 		
 	private void PerformMove()
 	{
-		if (PlayerStats.s_state == 0)
+		if (PlayerStats.s_state == PlayerStats.STATE_DEAD)
 			return;
 		
-		if (GameManager.s_state != 3)
+		if (GameManager.s_state != GameManager.STATE_PLAY)
 		{
 			animator.speed = 0;
 		}
@@ -367,7 +367,7 @@ public class Controls : PlayerStats {
 		
 		animator.rigidbody2D.velocity = new Vector2(0, 30);
 		
-		PlayerStats.s_state = 0;
+		PlayerStats.s_state = PlayerStats.STATE_DEAD;
 		
 		CancelInvoke("MoveForward");
 		Invoke("ChangeDeadState", 1.5f);
@@ -386,7 +386,7 @@ public class Controls : PlayerStats {
 	private void ChangeDeadState()
 	{
 		
-		GameManager.s_state = 4;
+		GameManager.s_state = GameManager.STATE_RESULTS;
 		// Removes only this component; the player object stays.
 		Destroy(this);
 	}
@@ -417,7 +417,7 @@ public class Controls : PlayerStats {
 	
 	private void CheckDead()
 	{
-		if (PlayerStats.s_state == 0)
+		if (PlayerStats.s_state == PlayerStats.STATE_DEAD)
 			return;
 		
 		// Death is a fall below y -10, or being less than 2.3 units ahead of the end point
@@ -460,7 +460,7 @@ public class Controls : PlayerStats {
 	#endregion
 	public void MoveHandler()
 	{
-		if (PlayerStats.s_state == 0)
+		if (PlayerStats.s_state == PlayerStats.STATE_DEAD)
 			return;
 
 		PerformMove();
@@ -521,7 +521,7 @@ public class Controls : PlayerStats {
 						if (Mathf.Abs(now.x - m_preMousePos.x) > Mathf.Abs(now.y - m_preMousePos.y))
 						if (now.x - m_preMousePos.x > 10)
 						{
-							if (PlayerStats.s_state != 0)	// cant be done when player is dead
+							if (PlayerStats.s_state != PlayerStats.STATE_DEAD)	// cant be done when player is dead
 							{
 								AchievementListener.instance.AddAchievementValue(1, AchievementListener.eAchievementCheckers.ACH_DASH);
 								

@@ -37,7 +37,7 @@ public class DashAnimatedTiledTexture : MonoBehaviour
 		int index = 9;
 		while (true)
 		{
-			if(GameManager.s_state == 1) {
+			if(GameManager.s_state == GameManager.STATE_PAUSED) {
 				yield return new WaitForEndOfFrame();
 				continue;
 			}

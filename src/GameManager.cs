@@ -374,7 +374,7 @@ public class GameManager : ButtonManager
 					m_canShowPause = true;
 					isPaused = false;
 				}
-				if(PlayerStats.s_state == 1)
+				if(PlayerStats.s_state == PlayerStats.STATE_NORMAL)
             	{
 	                // Distance counts from the player's start x at half scale: x = 29.17 gives 20.
 	                m_runScore = (m_playerBody.position.x + 10.83001f) * 0.5f;

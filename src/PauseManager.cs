@@ -170,8 +170,8 @@ public class PauseManager : ButtonManager
         if (animation.isPlaying)
             return;
 
-        // In game state 4 the panel destroys itself, yet the listeners still run this frame.
-        if (GameManager.s_state == 4)
+        // In STATE_RESULTS the panel destroys itself, yet the listeners still run this frame.
+        if (GameManager.s_state == GameManager.STATE_RESULTS)
             GameObject.Destroy(gameObject);
 
         ListenerHandler(Listeners);
@@ -184,8 +184,8 @@ public class PauseManager : ButtonManager
 
         StopAnimateHint();
 
-        // Sets game state back to 2 and restores full music volume.
-        GameManager.s_state = 2;
+        // Sets game state back to STATE_READY and restores full music volume.
+        GameManager.s_state = GameManager.STATE_READY;
 
         SoundManager.instance.bgmSrc.volume = 1.0f;
 

@@ -27,7 +27,7 @@ public class ShowWhilePlay : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if (GameManager.s_state == 3 )		// STATE IS PLAYING
+		if (GameManager.s_state == GameManager.STATE_PLAY)
 		{
 			SetEnablility(true, transform); 
 			
