@@ -22,7 +22,7 @@ public class ButtonManager : ButtonHandler {
 	{
 		if(UniversalClick(p_hit.transform,1))
 		{
-			LoadSubMenu("helpholder", 3);
+			LoadSubMenu("helpholder", PopUpTransition.TRANSITION_MAINEASE_IN);
 			
 			if(Application.loadedLevelName == "main")
 			{
@@ -68,7 +68,7 @@ public class ButtonManager : ButtonHandler {
 			{
 				Camera.main.GetComponent<MainMenu>().isOptionsOpen = true;
 			}
-			LoadSubMenu("optionsholder", 3);
+			LoadSubMenu("optionsholder", PopUpTransition.TRANSITION_MAINEASE_IN);
 		}
 	}
 
@@ -100,7 +100,7 @@ public class ButtonManager : ButtonHandler {
 	{
 		if(UniversalClick(p_hit.transform,1))
 		{
-			LoadSubMenu("statsholder", 3);
+			LoadSubMenu("statsholder", PopUpTransition.TRANSITION_MAINEASE_IN);
 
 			if(Application.loadedLevelName == "main")
 			{
@@ -225,7 +225,7 @@ public class ButtonManager : ButtonHandler {
 			// Asks FreeMoney to fetch its text before the popup opens. FreeMoney is found by tag,
 			// so exactly one such object is expected.
 			GameObject.FindWithTag("FREEMONEY_TAG").GetComponent<FreeMoney>().DownloadText();
-			LoadSubMenu("holder_free", 3);
+			LoadSubMenu("holder_free", PopUpTransition.TRANSITION_MAINEASE_IN);
 
 			if(Application.loadedLevelName == "clothes")
 			{
@@ -390,7 +390,7 @@ public class ButtonManager : ButtonHandler {
 		{
 			// Resuming eases out and sets s_state to STATE_READY. Music returns to full volume after
 			// the pause lowered it to 0.25.
-			p_hit.transform.parent.GetComponent<PopUpTransition>().EndMe(2);
+			p_hit.transform.parent.GetComponent<PopUpTransition>().EndMe(PopUpTransition.TRANSITION_EASE_OUT);
 			parentManager.isSubMenuOpen = false;
 			p_hit.transform.parent.GetComponent<PauseManager>().StopAnimateHint();
 			GameManager.s_state = GameManager.STATE_READY;
@@ -434,7 +434,7 @@ public class ButtonManager : ButtonHandler {
         GameObject.FindWithTag("Player").GetComponent<Controls>().PauseMe();
         // Pausing sets s_state to STATE_PAUSED, which also makes a second pause call return early, and lowers
         // music to a quarter volume.
-        LoadSubMenu("pauseholder", 1);
+        LoadSubMenu("pauseholder", PopUpTransition.TRANSITION_EASE_IN);
         GameManager.s_state = GameManager.STATE_PAUSED;
         SoundManager.instance.bgmSrc.volume = 0.25f;
 	}
@@ -450,7 +450,7 @@ public class ButtonManager : ButtonHandler {
             bool l_isShoppable = CanBuyManager.Instance.CanBuySomething();
             GameObject.FindWithTag("PAUSE_TAG").GetComponent<PauseManager>().ChangeShopable(l_isShoppable);
 			GameObject.FindWithTag("Player").GetComponent<Controls>().PauseMe();
-			LoadSubMenu("pauseholder", 1);
+			LoadSubMenu("pauseholder", PopUpTransition.TRANSITION_EASE_IN);
 			GameManager.s_state = GameManager.STATE_PAUSED;
 			SoundManager.instance.bgmSrc.volume = 0.25f;
 		}

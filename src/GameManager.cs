@@ -462,7 +462,7 @@ public class GameManager : ButtonManager
 	                GameObject.Find("resultsholder").GetComponent<ResultsManager>().ToggleRenderers(GameObject.Find("resultsholder").transform, true);
 					var canbuy = CanBuyManager.Instance.CanBuySomething();
 	                GameObject.FindWithTag("RESULTS_TAG").GetComponent<ResultsManager>().ChangeShopable(canbuy);
-	                LoadSubMenu("resultsholder", 1);
+	                LoadSubMenu("resultsholder", PopUpTransition.TRANSITION_EASE_IN);
 	                
 		            // Experience is saved at once as the full total. The roll after this only
 		            // animates the display toward it.
@@ -551,7 +551,7 @@ public class GameManager : ButtonManager
 			GameObject.FindWithTag("PAUSE_TAG").GetComponent<PauseManager>().ChangeShopable(canbuy);
 			GameObject.FindWithTag("Player").GetComponent<Controls>().PauseMe();
 			
-			LoadSubMenu("pauseholder", 1);
+			LoadSubMenu("pauseholder", PopUpTransition.TRANSITION_EASE_IN);
 		}
 		else if(s_state == STATE_RESULTS)
 		{

@@ -79,7 +79,7 @@ public class HelpManager : ButtonManager {
             GameObject go = hit.transform.gameObject;
 
             if (go == closeButton) 
-                ListenCloseHelp(hit, 4);
+                ListenCloseHelp(hit, PopUpTransition.TRANSITION_MAINEASE_OUT);
             
             else if (go == nextButton)
                 ListenHelpBg(hit, bgIndex);
@@ -109,7 +109,7 @@ public class HelpManager : ButtonManager {
     {
         ChangeBg(0);
         
-        transform.GetComponent<PopUpTransition>().EndMe(4);
+        transform.GetComponent<PopUpTransition>().EndMe(PopUpTransition.TRANSITION_MAINEASE_OUT);
         
         parentManager.isSubMenuOpen = false;
 

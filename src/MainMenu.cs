@@ -36,7 +36,7 @@ public class MainMenu : ButtonManager
         if (PlayerPrefs.GetInt(Kongregate.username + "_FIRST_TIME", 0) == 0)
         {
             // play help!
-            LoadSubMenu("helpholder", 3);
+            LoadSubMenu("helpholder", PopUpTransition.TRANSITION_MAINEASE_IN);
             // Only the main scene has a MainMenu on the camera to flag.
             if (Application.loadedLevelName == "main")
                 Camera.main.GetComponent<MainMenu>().isHelpOpen = true;

@@ -57,7 +57,7 @@ public class OptionsManager : ButtonManager {
             GameObject go = hit.transform.gameObject;
 
             if (go == closeButton) 
-                ListenClose(hit, 4);
+                ListenClose(hit, PopUpTransition.TRANSITION_MAINEASE_OUT);
             
             else if (go == bgmButton)
                 ListenBgm(hit);
@@ -87,7 +87,7 @@ public class OptionsManager : ButtonManager {
 
     public void CloseOptions()
     {
-        transform.GetComponent<PopUpTransition>().EndMe(4);
+        transform.GetComponent<PopUpTransition>().EndMe(PopUpTransition.TRANSITION_MAINEASE_OUT);
         parentManager.isSubMenuOpen = false;
 
         // Clearing the parent makes Update ignore input from here on, even while the closing

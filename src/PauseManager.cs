@@ -179,7 +179,7 @@ public class PauseManager : ButtonManager
 
     public void ClosePause()
     {
-        transform.GetComponent<PopUpTransition>().EndMe(2);
+        transform.GetComponent<PopUpTransition>().EndMe(PopUpTransition.TRANSITION_EASE_OUT);
         parentManager.isSubMenuOpen = false;
 
         StopAnimateHint();
