@@ -11,7 +11,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenPlayGame(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			LoadLevel("game",false);
 			timer = 0.5f;
@@ -20,7 +20,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenHelp(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			LoadSubMenu("helpholder", PopUpTransition.TRANSITION_MAINEASE_IN);
 			
@@ -33,7 +33,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenHelpBg(RaycastHit2D p_hit, int p_index)
 	{
-		if(UniversalClick(p_hit.transform,1, 0))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE, 0))
 		{
 			int l_newIndex = p_index;
 			// Wraps forward through five help pages, e.g. index 4 gives (4 + 1) % 5 = 0.
@@ -45,7 +45,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenPrevHelpBg(RaycastHit2D p_hit, int p_index)
 	{
-		if(UniversalClick(p_hit.transform,1, 0))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE, 0))
 		{
 			int l_newIndex = p_index;
 			l_newIndex--;
@@ -60,7 +60,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenOptions(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			// Options sets the MainMenu flag before opening the sub menu, while Help and Stats
 			// open the sub menu first.
@@ -74,7 +74,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenAchievements(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			LoadLevel("achievements",false);
 			timer = 0.5f;
@@ -83,7 +83,7 @@ public class ButtonManager : ButtonHandler {
 
     public void ListenClothes(RaycastHit2D p_hit)
     {
-        if(UniversalClick(p_hit.transform, 1))
+        if(UniversalClick(p_hit.transform, ANIMATION_WOBBLE))
         {
             if(Application.loadedLevelName == "game")
             {
@@ -98,7 +98,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenStats(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			LoadSubMenu("statsholder", PopUpTransition.TRANSITION_MAINEASE_IN);
 
@@ -111,7 +111,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenShare(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			string subject = "Robo Run High Score!";
 			// PlayerStats.s_highestScore is read at the moment of the click, so the shared text
@@ -137,7 +137,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenMoreGames(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			Chartboost.CBBinding.showMoreApps();
 			// The button hides itself after one press, so it can't be pressed again while this
@@ -156,7 +156,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenBackToMain(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			if(Application.loadedLevelName == "game")
 			{
@@ -169,7 +169,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenClose(RaycastHit2D p_hit, int p_transition)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			// The popup's own ButtonManager holds the manager that opened it. Its sub menu flag is
 			// cleared and then the link is set to null, so this order must stay.
@@ -189,7 +189,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenCloseHelp(RaycastHit2D p_hit, int p_transition)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			// Resets help to page 0 so the next open starts at the first page. Unlike ListenClose,
 			// parentManager is not set to null here.
@@ -203,7 +203,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenCloseFreeMoney(RaycastHit2D p_hit, int p_transition)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			// The close button sits two levels below the popup root, so every lookup goes through
 			// parent.parent.
@@ -220,7 +220,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenFreeMoney(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			// Asks FreeMoney to fetch its text before the popup opens. FreeMoney is found by tag,
 			// so exactly one such object is expected.
@@ -236,7 +236,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenFreeMoneyInputButtons(RaycastHit2D p_hit, int p_inputId)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			String l_input = string.Empty;
 			// Maps keypad ids 0-15 to one hex digit, e.g. 11 gives "B". Any other id leaves the
@@ -300,7 +300,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenFreeMoneyFb(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			// These code-screen links open directly, while ListenFacebook and ListenTwitter go
 			// through the delayed OpenURL.
@@ -310,7 +310,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenFreeMoneyTw(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			Application.OpenURL("http://twitter.com/examplestudio");
 		}
@@ -318,7 +318,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenFreeMoneyOk(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			p_hit.transform.parent.parent.GetComponent<FreeMoney>().Confirm();
 		}
@@ -326,7 +326,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenFreeMoneyBack(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			p_hit.transform.parent.parent.GetComponent<FreeMoney>().DeleteText();
 		}
@@ -334,7 +334,7 @@ public class ButtonManager : ButtonHandler {
 	
 	public void ListenBgm(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			// Flips the stored setting and swaps the icon to match the new state, so the sprite
 			// and SoundManager stay in step.
@@ -353,7 +353,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenSfx(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			if(SoundManager.s_SFX)
 			{
@@ -370,7 +370,7 @@ public class ButtonManager : ButtonHandler {
 
     public void ListenFacebook(RaycastHit2D p_hit)
     {
-        if(UniversalClick(p_hit.transform, 1))
+        if(UniversalClick(p_hit.transform, ANIMATION_WOBBLE))
         {
             OpenURL("http://www.facebook.com/examplestudio");
         }
@@ -378,7 +378,7 @@ public class ButtonManager : ButtonHandler {
 
     public void ListenTwitter(RaycastHit2D p_hit)
     {
-        if(UniversalClick(p_hit.transform, 1))
+        if(UniversalClick(p_hit.transform, ANIMATION_WOBBLE))
         {
             OpenURL("http://twitter.com/examplestudio");
         }
@@ -386,7 +386,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenPausePlay(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			// Resuming eases out and sets s_state to STATE_READY. Music returns to full volume after
 			// the pause lowered it to 0.25.
@@ -400,7 +400,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenRestartLevel(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			// Saves coins under a key made from the Kongregate user name before
 			// PlayerStats.InitializeValues, so the money earned this run is stored before the
@@ -424,7 +424,7 @@ public class ButtonManager : ButtonHandler {
 	{
 		// Input version of the pause button: it skips the UniversalClick check and pauses only
 		// while s_state is STATE_PLAY.
-		UniversalBackdoorClick(p_trans, 1);
+		UniversalBackdoorClick(p_trans, ANIMATION_WOBBLE);
 		if(GameManager.s_state != GameManager.STATE_PLAY)
 			return;
 	
@@ -441,7 +441,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenPause(RaycastHit2D p_hit)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			if(GameManager.s_state != GameManager.STATE_PLAY)
 				return;
@@ -465,7 +465,7 @@ public class ButtonManager : ButtonHandler {
 		if(ClothesMenu.s_currTab == 0)
 			return;
 
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			p_cm.ChangeTab(0);
 		}
@@ -476,7 +476,7 @@ public class ButtonManager : ButtonHandler {
 		if(ClothesMenu.s_currTab == 1)
 			return;
 
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			p_cm.ChangeTab(1);
 		}
@@ -487,7 +487,7 @@ public class ButtonManager : ButtonHandler {
 		if(ClothesMenu.s_currTab == 2)
 			return;
 
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			p_cm.ChangeTab(2);
 		}
@@ -518,7 +518,7 @@ public class ButtonManager : ButtonHandler {
 			break;
 		}
 
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
 			Transform l_bars = p_hit.transform.parent.FindChild("bars");
 			// Bars are named bar1..barN. The first one still at sortingOrder -1 is filled by
@@ -572,7 +572,7 @@ public class ButtonManager : ButtonHandler {
 
 	public void ListenBuyClothes(RaycastHit2D p_hit, ClothesMenu.eClothesType p_type)
 	{
-		if(UniversalClick(p_hit.transform,1))
+		if(UniversalClick(p_hit.transform,ANIMATION_WOBBLE))
 		{
             GameObject l_clothesHolder = p_hit.transform.parent.gameObject;
 			switch(p_type)
