@@ -125,7 +125,7 @@ public class AchievementManager : ButtonManager
 
 	void Listeners()
 	{
-		RaycastHit2D hit = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+		RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 		if(hit)
 		{
 			GameObject objectHit = hit.transform.gameObject;

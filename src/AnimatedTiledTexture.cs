@@ -80,8 +80,7 @@ public class AnimatedTiledTexture : MonoBehaviour {
 		isPlaying = true;
 		int curr = 0;
 		int currMax = p_max - p_min + 1;
-		int index = 0;
-		index = ComputeIndex(p_min + curr);
+		int index = ComputeIndex(p_min + curr);
 		
 		while (true) {
 			// While the game is paused the current frame is held, not advanced.

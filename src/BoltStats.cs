@@ -30,7 +30,7 @@ public class BoltStats : MonoBehaviour
 
     public void GetMe ()
     {
-        AchievementListener.instance.AddAchievementValue((int)1, AchievementListener.eAchievementCheckers.ACH_BOLTS); 
+        AchievementListener.instance.AddAchievementValue(1, AchievementListener.eAchievementCheckers.ACH_BOLTS); 
         isGotten = true;
         s_eggGetCount ++;
         SoundManager.PlayCollectMoneySfx();
@@ -50,7 +50,7 @@ public class BoltStats : MonoBehaviour
 
     IEnumerator MoveOffScreen ()
     {
-        var p_trans = Camera.main.transform;
+        var camTrans = Camera.main.transform;
         float timer = 3;
         while(true)
         {
@@ -73,7 +73,7 @@ public class BoltStats : MonoBehaviour
                 break;
             }
             //move towards the top left of the screen
-            m_myTrans.position = Vector3.MoveTowards(m_myTrans.position, p_trans.position + (p_trans.up * 40) + (p_trans.right * -30),  Time.fixedDeltaTime * 100 / timer);
+            m_myTrans.position = Vector3.MoveTowards(m_myTrans.position, camTrans.position + (camTrans.up * 40) + (camTrans.right * -30),  Time.fixedDeltaTime * 100 / timer);
         }
         ResetMe();
     }

@@ -28,7 +28,7 @@ public class ClothesManager : MonoBehaviour
 	/// </summary>
 	public const int CLOTHES_COUNT = 6;
 
-	int m_equippedClothed;
+	int m_equippedClothes;
 
 	/// <summary>
 	/// Exactly one "equiped" marker stays enabled; an index outside 0..5 clears every marker and
@@ -40,12 +40,12 @@ public class ClothesManager : MonoBehaviour
 		{
 			if(i == p_index)
 			{
-				PlayerStats.ChangeClothes(i + 0);
-				transform.FindChild(""+ (i+1).ToString()).FindChild("equiped").renderer.enabled = true;
+				PlayerStats.ChangeClothes(i);
+				transform.FindChild(""+ (i+1)).FindChild("equiped").renderer.enabled = true;
 			}
 			else
 			{
-				transform.FindChild(""+ (i+1).ToString()).FindChild("equiped").renderer.enabled = false;
+				transform.FindChild(""+ (i+1)).FindChild("equiped").renderer.enabled = false;
 			}
 		}
 	}
@@ -66,16 +66,16 @@ public class ClothesManager : MonoBehaviour
 		{
 			if(CanBuyManager.Instance.GetProduct(5).isBought == true)
 			{
-				transform.FindChild(""+ (6).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
+				transform.FindChild("6").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
 			}
 			else
 			{
-				transform.FindChild(""+ (6).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = 3;
+				transform.FindChild("6").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = 3;
 			}
 		}
 		else if(p_checkAgain == true)
 		{
-			transform.FindChild(""+ (6).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
+			transform.FindChild("6").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
 		}
 
 		// 5th
@@ -83,16 +83,16 @@ public class ClothesManager : MonoBehaviour
 		{
 			if(CanBuyManager.Instance.GetProduct(4).isBought == true)
 			{
-				transform.FindChild(""+ (5).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
+				transform.FindChild("5").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
 			}
 			else
 			{
-				transform.FindChild(""+ (5).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = 3;
+				transform.FindChild("5").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = 3;
 			}
 		}
 		else if(p_checkAgain == true)
 		{
-			transform.FindChild(""+ (5).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
+			transform.FindChild("5").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
 		}
 		
 		// 4th
@@ -100,16 +100,16 @@ public class ClothesManager : MonoBehaviour
 		{
 			if(CanBuyManager.Instance.GetProduct(3).isBought == true)
 			{
-				transform.FindChild(""+ (4).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
+				transform.FindChild("4").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
 			}
 			else
 			{
-				transform.FindChild(""+ (4).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = 3;
+				transform.FindChild("4").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = 3;
 			}
 		}
 		else if(p_checkAgain == true)
 		{
-			transform.FindChild(""+ (4).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
+			transform.FindChild("4").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
 		}
 		
 		// 3rd
@@ -117,16 +117,16 @@ public class ClothesManager : MonoBehaviour
 		{
 			if(CanBuyManager.Instance.GetProduct(2).isBought == true)
 			{
-				transform.FindChild(""+ (3).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
+				transform.FindChild("3").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
 			}
 			else
 			{
-				transform.FindChild(""+ (3).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = 3;
+				transform.FindChild("3").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = 3;
 			}
 		}
 		else if(p_checkAgain == true)
 		{
-			transform.FindChild(""+ (3).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
+			transform.FindChild("3").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
 		}
 		
 		// 2nd
@@ -134,16 +134,16 @@ public class ClothesManager : MonoBehaviour
 		{
 			if(CanBuyManager.Instance.GetProduct(1).isBought == true)
 			{
-				transform.FindChild(""+ (2).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
+				transform.FindChild("2").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
 			}
 			else
 			{
-				transform.FindChild(""+ (2).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = 3;
+				transform.FindChild("2").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = 3;
 			}
 		}
 		else if(p_checkAgain == true)
 		{
-			transform.FindChild(""+ (2).ToString()).FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
+			transform.FindChild("2").FindChild("buyable").GetComponent<SpriteRenderer>().renderer.sortingOrder = -1;
 		}
 	}
 
@@ -152,13 +152,12 @@ public class ClothesManager : MonoBehaviour
 	/// </summary>
 	public void CheckToUnlockClothes()
 	{
-		// i is fixed at CLOTHES_COUNT and serves only as the loop bound.
-		for(int i = CLOTHES_COUNT, j = 1; j < i; j++)
+		for(int j = 1; j < CLOTHES_COUNT; j++)
 		{
 			// Needs CanBuyManager.InitProducts to have run first, or GetProduct throws.
 			if(CanBuyManager.Instance.GetProduct(j).isBought == true)
 			{
-				transform.FindChild(""+ (j+1).ToString()).FindChild("locked").renderer.enabled = false;
+				transform.FindChild(""+ (j+1)).FindChild("locked").renderer.enabled = false;
 			}
 		}
 
@@ -168,8 +167,8 @@ public class ClothesManager : MonoBehaviour
 	void Start()
 	{
 		// The equipped outfit is saved per user, defaulting to outfit 0.
-		m_equippedClothed = PlayerPrefs.GetInt(Kongregate.username +"_PLAYER_EQUIPED_CLOTHES", 0);
-		EquipMe(m_equippedClothed);
+		m_equippedClothes = PlayerPrefs.GetInt(Kongregate.username +"_PLAYER_EQUIPED_CLOTHES", 0);
+		EquipMe(m_equippedClothes);
 		UnlockClothes();
 
 		GameObject objectEggQuantity = GameObject.FindWithTag("EGG_QUANTITY");

@@ -112,8 +112,7 @@ public class ControlPlayer : Controls {
 					isGrounded = Physics2D.Linecast(myBody.position, groundChecker.transform.position, 1 << LayerMask.NameToLayer("FLOOR_LAYER"));
 			}
 			
-			bool tempIsBlocked = Physics2D.Linecast(frontChecker.transform.position, frontChecker2.transform.position, 1 << LayerMask.NameToLayer("FLOOR_LAYER"));
-			isBlocked = tempIsBlocked;
+			isBlocked = Physics2D.Linecast(frontChecker.transform.position, frontChecker2.transform.position, 1 << LayerMask.NameToLayer("FLOOR_LAYER"));
 			
 			// control for pause button
 			if (Input.GetMouseButtonDown(0))
@@ -121,10 +120,10 @@ public class ControlPlayer : Controls {
 				s_isPauseOnDown = false;
 			}
 			
-			RaycastHit2D hit2 = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
-			if(hit2)
+			RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+			if(hit)
 			{
-				if(hit2.transform.name == "pause")
+				if(hit.transform.name == "pause")
 				{
 					if (Input.GetMouseButtonDown(0))
 					{

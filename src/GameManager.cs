@@ -82,14 +82,14 @@ public class GameManager : ButtonManager
     {
     	int index = PlayerStats.s_level -1;
     	long offsetFromLastLevel = PlayerStats.GetNextExp(index);
-    	long num = PlayerStats.s_exp - offsetFromLastLevel;
+    	long displayExp = PlayerStats.s_exp - offsetFromLastLevel;
     	// Experience below the level base is clamped to zero so neither the text nor the bar goes
     	// negative.
-    	if(num <= 0)
+    	if(displayExp <= 0)
     	{
-    		num = 0;
+    		displayExp = 0;
     	}
-    	resultsText.FindChild("exp").GetComponent<TextMesh>().text = string.Empty + num + "/" + (PlayerStats.s_expNeeded - offsetFromLastLevel);
+    	resultsText.FindChild("exp").GetComponent<TextMesh>().text = string.Empty + displayExp + "/" + (PlayerStats.s_expNeeded - offsetFromLastLevel);
     	
     	float cExp = PlayerStats.s_exp - offsetFromLastLevel;
     	if(cExp <= 0)
@@ -123,7 +123,7 @@ public class GameManager : ButtonManager
         {
         	for (int i = 0; i < resultsText.childCount; i++)
 	        {
-	            ((TextMesh) resultsText.GetChild(i).GetComponent<TextMesh>()).renderer.enabled = false;
+	            resultsText.GetChild(i).GetComponent<TextMesh>().renderer.enabled = false;
 	        }
         }
         s_currentLevel = 0;
@@ -242,7 +242,7 @@ public class GameManager : ButtonManager
 	/// </summary>
 	void SetActiveButtons(bool p_isActive)
 	{
-		var manager = ((ResultsManager)resultsText.parent.GetComponent <ResultsManager>());
+		var manager = resultsText.parent.GetComponent <ResultsManager>();
 		manager.homeButton.gameObject.SetActive(p_isActive);
 		manager.clothesButton.gameObject.SetActive(p_isActive);
 		manager.restartLevelButton.gameObject.SetActive(p_isActive);
@@ -450,13 +450,13 @@ public class GameManager : ButtonManager
 			        
 			        AchievementListener.instance.AddAchievementValue((int)m_runTime, AchievementListener.eAchievementCheckers.ACH_SURVIVESECONDS);
 			        AchievementListener.instance.AddAchievementValue((int)m_runScore, AchievementListener.eAchievementCheckers.ACH_METERS);
-			        AchievementListener.instance.AddAchievementValue((int)1, AchievementListener.eAchievementCheckers.ACH_ENDGAME); 
+			        AchievementListener.instance.AddAchievementValue(1, AchievementListener.eAchievementCheckers.ACH_ENDGAME); 
                     PlayerPrefs.SetString(Kongregate.username + "_MONEY", "" + PlayerStats.s_money);
                     m_canRecordScore = false;
 	
 	                for (int i = 0; i < resultsText.childCount; i++)
 	                {
-	                    ((TextMesh) resultsText.GetChild(i).GetComponent<TextMesh>()).renderer.enabled = true;
+	                    resultsText.GetChild(i).GetComponent<TextMesh>().renderer.enabled = true;
 	                }
 	                
 	                GameObject.Find("resultsholder").GetComponent<ResultsManager>().ToggleRenderers(GameObject.Find("resultsholder").transform, true);

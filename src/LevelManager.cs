@@ -74,7 +74,7 @@ public class LevelManager : MonoBehaviour
 	
 	void ChangeBgColor ()
 	{
-		var bg = (SpriteRenderer)transform.FindChild("gameholder").FindChild("bg1").FindChild("bg").GetComponent <SpriteRenderer>();
+		var bg = transform.FindChild("gameholder").FindChild("bg1").FindChild("bg").GetComponent <SpriteRenderer>();
 		switch (PlayerStats.s_currentClothes) 
 		{
 			case 0:
@@ -115,7 +115,7 @@ public class LevelManager : MonoBehaviour
         {
             // Only one platform is recycled per frame, once it is 40 units behind the camera, to
             // the right edge of the last one.
-            if ((go.transform.position.x - ((Transform) m_cameraTrans).transform.position.x) < -40)
+            if ((go.transform.position.x - m_cameraTrans.position.x) < -40)
             {
                 float x = m_lastGroundPlatform.GetComponent<SpriteRenderer>().bounds.max.x;
 				bool isHighPlatform = (Random.Range(0, 2) == 0);
@@ -132,7 +132,7 @@ public class LevelManager : MonoBehaviour
     {
         foreach (GameObject go in levitatingPlatforms)
         {
-            if ((go.transform.position.x - ((Transform) m_cameraTrans).transform.position.x) < -30)
+            if ((go.transform.position.x - m_cameraTrans.position.x) < -30)
             {
 				
                 float x = m_lastLevitatingPlatform.GetComponent<SpriteRenderer>().bounds.max.x;
@@ -159,7 +159,7 @@ public class LevelManager : MonoBehaviour
     {
         foreach (GameObject go in levitatingPlatforms2)
         {
-            if ((go.transform.position.x - ((Transform) m_cameraTrans).transform.position.x) < -30)
+            if ((go.transform.position.x - m_cameraTrans.position.x) < -30)
             {
                 float x = m_lastLevitatingPlatform2.GetComponent<SpriteRenderer>().bounds.max.x;
 				
@@ -201,8 +201,8 @@ public class LevelManager : MonoBehaviour
             }
             else if(Random.Range(0, p_chance) == 0)
             {
-                var p_bounds = p_go.renderer.bounds;
-                child.transform.position = new Vector3(Random.Range(p_bounds.min.x + 1, p_bounds.max.x - 1 ), p_go.transform.position.y + (p_go.transform.up.y * p_height),child.transform.position.z);
+                var bounds = p_go.renderer.bounds;
+                child.transform.position = new Vector3(Random.Range(bounds.min.x + 1, bounds.max.x - 1 ), p_go.transform.position.y + (p_go.transform.up.y * p_height),child.transform.position.z);
                 child.isBeingUsed = true;
                 child.transform.parent = p_go.transform;
                 if(Random.Range(0, 2) == 0)

@@ -80,21 +80,21 @@ public class PlayerStats : MonoBehaviour {
 			PlayerPrefs.SetInt(Kongregate.username + "_" + PlayerStats.LEVEL, s_level);
 			PlayerPrefs.Save();
 		}
-		long a;
-		// Long values are stored as strings. A failed parse leaves a at 0, so corrupt data reads
-		// as 0.
-		long.TryParse(PlayerPrefs.GetString(Kongregate.username + "_" + EXP, "0"), out a);
-		s_exp = a;
+		long valRead;
+		// Long values are stored as strings. A failed parse leaves valRead at 0, so corrupt data
+		// reads as 0.
+		long.TryParse(PlayerPrefs.GetString(Kongregate.username + "_" + EXP, "0"), out valRead);
+		s_exp = valRead;
 		s_expNeeded = GetNextExp(s_level);
 		s_multiplier = PlayerPrefs.GetInt(Kongregate.username + "_" + MULTIPLIER, 1);
 		
-		long.TryParse(PlayerPrefs.GetString(Kongregate.username + "_" + MONEY, "0"), out a);
-		s_money = a;
+		long.TryParse(PlayerPrefs.GetString(Kongregate.username + "_" + MONEY, "0"), out valRead);
+		s_money = valRead;
 		
-		long.TryParse(PlayerPrefs.GetString(Kongregate.username + "_" + HIGHSCORE, "0"), out a);
-		s_highestScore = a;
-		long.TryParse(PlayerPrefs.GetString(Kongregate.username + "_" + LONGESTRUN, "0"), out a);
-		s_longestRun = a;
+		long.TryParse(PlayerPrefs.GetString(Kongregate.username + "_" + HIGHSCORE, "0"), out valRead);
+		s_highestScore = valRead;
+		long.TryParse(PlayerPrefs.GetString(Kongregate.username + "_" + LONGESTRUN, "0"), out valRead);
+		s_longestRun = valRead;
 		
 		s_addJumpPower = PlayerPrefs.GetInt(Kongregate.username + "_" + PlayerStats.JUMP_POWER, 0);
 		s_addDashPower = PlayerPrefs.GetInt(Kongregate.username + "_" + PlayerStats.DASH_POWER, 0);
