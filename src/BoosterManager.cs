@@ -60,10 +60,10 @@ public class BoosterManager : MonoBehaviour
 			return false;
 		}
 
-		p_renderer.transform.parent.FindChild("price").FindChild("normal").GetComponent<TextMesh>().text = ""+ (int)(p_val * 100);
+		p_renderer.transform.parent.FindChild("price").FindChild("normal").GetComponent<TextMesh>().text = ""+ (int)(p_val * BOOSTER_START_PRICE);
 		// The price label is written before the money check, so an unaffordable upgrade still
 		// shows its cost.
-		if(PlayerStats.s_money < (p_val) * 100)
+		if(PlayerStats.s_money < (p_val) * BOOSTER_START_PRICE)
 		{
 			p_renderer.color = new Color(0.5F, 0.5F, 0.5F);
 			return false;

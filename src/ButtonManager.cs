@@ -589,9 +589,9 @@ public class ButtonManager : ButtonHandler {
                 {
                     l_clothesHolder.GetComponent<ClothesManager>().EquipMe(1);
                 }
-                else if(PlayerStats.s_money >= 100 && PlayerStats.s_level >= 5)
+                else if(PlayerStats.s_money >= ClothesManager.PRICE_CLOTHES_1 && PlayerStats.s_level >= ClothesManager.LEVEL_CLOTHES_1)
                 {
-                    BuyProduct(AchievementListener.eAchievementCheckers.ACH_CLOTHES1, 1, 100);
+                    BuyProduct(AchievementListener.eAchievementCheckers.ACH_CLOTHES1, 1, ClothesManager.PRICE_CLOTHES_1);
                     l_clothesHolder.GetComponent<ClothesManager>().EquipMe(1);
                 }
 				break;
@@ -600,9 +600,9 @@ public class ButtonManager : ButtonHandler {
                 {
                     l_clothesHolder.GetComponent<ClothesManager>().EquipMe(2);
                 }
-                else if(PlayerStats.s_money >= 300 && PlayerStats.s_level >= 10)
+                else if(PlayerStats.s_money >= ClothesManager.PRICE_CLOTHES_2 && PlayerStats.s_level >= ClothesManager.LEVEL_CLOTHES_2)
                 {
-                    BuyProduct(AchievementListener.eAchievementCheckers.ACH_CLOTHES2, 2, 300);
+                    BuyProduct(AchievementListener.eAchievementCheckers.ACH_CLOTHES2, 2, ClothesManager.PRICE_CLOTHES_2);
                     l_clothesHolder.GetComponent<ClothesManager>().EquipMe(2);
                 }
 				break;
@@ -611,9 +611,9 @@ public class ButtonManager : ButtonHandler {
                 {
                     l_clothesHolder.GetComponent<ClothesManager>().EquipMe(3);
                 }
-                else if(PlayerStats.s_money >= 600 && PlayerStats.s_level >= 15)
+                else if(PlayerStats.s_money >= ClothesManager.PRICE_CLOTHES_3 && PlayerStats.s_level >= ClothesManager.LEVEL_CLOTHES_3)
                 {
-                    BuyProduct(AchievementListener.eAchievementCheckers.ACH_CLOTHES3, 3, 600);
+                    BuyProduct(AchievementListener.eAchievementCheckers.ACH_CLOTHES3, 3, ClothesManager.PRICE_CLOTHES_3);
                     l_clothesHolder.GetComponent<ClothesManager>().EquipMe(3);
                 }
                 break;
@@ -622,9 +622,9 @@ public class ButtonManager : ButtonHandler {
                 {
                     l_clothesHolder.GetComponent<ClothesManager>().EquipMe(4);
                 }
-                else if(PlayerStats.s_money >= 1000 && PlayerStats.s_level >= 20)
+                else if(PlayerStats.s_money >= ClothesManager.PRICE_CLOTHES_4 && PlayerStats.s_level >= ClothesManager.LEVEL_CLOTHES_4)
                 {
-                    BuyProduct(AchievementListener.eAchievementCheckers.ACH_CLOTHES4, 4, 1000);
+                    BuyProduct(AchievementListener.eAchievementCheckers.ACH_CLOTHES4, 4, ClothesManager.PRICE_CLOTHES_4);
                     l_clothesHolder.GetComponent<ClothesManager>().EquipMe(4);
                 }
                 break;
@@ -633,9 +633,9 @@ public class ButtonManager : ButtonHandler {
                 {
                     l_clothesHolder.GetComponent<ClothesManager>().EquipMe(5);
                 }
-                else if(PlayerStats.s_money >= 2000 && PlayerStats.s_level >= 25)
+                else if(PlayerStats.s_money >= ClothesManager.PRICE_CLOTHES_5 && PlayerStats.s_level >= ClothesManager.LEVEL_CLOTHES_5)
                 {
-                    BuyProduct(AchievementListener.eAchievementCheckers.ACH_CLOTHES5, 5, 2000);
+                    BuyProduct(AchievementListener.eAchievementCheckers.ACH_CLOTHES5, 5, ClothesManager.PRICE_CLOTHES_5);
                     l_clothesHolder.GetComponent<ClothesManager>().EquipMe(5);
                 }
                 break;

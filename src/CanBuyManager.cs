@@ -39,7 +39,7 @@ public class CanBuyManager {
 		{
 			startPrice++;
 		}
-		return startPrice * 100;
+		return startPrice * BoosterManager.BOOSTER_START_PRICE;
 	}
 
 	public void InitProducts()
@@ -49,8 +49,8 @@ public class CanBuyManager {
 
 		product = new Product();
 		product.id = 0;
-		product.price = 0;
-		product.level = 0;
+		product.price = ClothesManager.PRICE_CLOTHES_0;
+		product.level = ClothesManager.LEVEL_CLOTHES_0;
 		// Outfit 0 is the default, free and always owned.
 		product.isBought = true;
 		
@@ -58,42 +58,42 @@ public class CanBuyManager {
 
 		product = new Product();
 		product.id = 1;
-		product.price = 100;
-		product.level = 5;
-		// Outfit ids 1..5 share their price and level with the PRICE_/LEVEL_CLOTHES constants in
-		// ClothesManager; both must change together.
+		product.price = ClothesManager.PRICE_CLOTHES_1;
+		product.level = ClothesManager.LEVEL_CLOTHES_1;
+		// Outfit ids 1..5 take their price and level from the PRICE_/LEVEL_CLOTHES constants in
+		// ClothesManager.
 		product.isBought = PlayerPrefs.GetInt(Kongregate.username +"_IS_CLOTHES_BOUGHT_1", 0) == 1 ? true : false;
 		
 		productList.Add(product);
 
 		product = new Product();
 		product.id = 2;
-		product.price = 300;
-		product.level = 10;
+		product.price = ClothesManager.PRICE_CLOTHES_2;
+		product.level = ClothesManager.LEVEL_CLOTHES_2;
 		product.isBought = PlayerPrefs.GetInt(Kongregate.username +"_IS_CLOTHES_BOUGHT_2", 0) == 1 ? true : false;
 		
 		productList.Add(product);
 
 		product = new Product();
 		product.id = 3;
-		product.price = 600;
-		product.level = 15;
+		product.price = ClothesManager.PRICE_CLOTHES_3;
+		product.level = ClothesManager.LEVEL_CLOTHES_3;
 		product.isBought = PlayerPrefs.GetInt(Kongregate.username +"_IS_CLOTHES_BOUGHT_3", 0) == 1 ? true : false;
 		
 		productList.Add(product);
 
 		product = new Product();
 		product.id = 4;
-		product.price = 1000;
-		product.level = 20;
+		product.price = ClothesManager.PRICE_CLOTHES_4;
+		product.level = ClothesManager.LEVEL_CLOTHES_4;
 		product.isBought = PlayerPrefs.GetInt(Kongregate.username +"_IS_CLOTHES_BOUGHT_4", 0) == 1 ? true : false;
 		
 		productList.Add(product);
 
 		product = new Product();
 		product.id = 5;
-		product.price = 2000;
-		product.level = 25;
+		product.price = ClothesManager.PRICE_CLOTHES_5;
+		product.level = ClothesManager.LEVEL_CLOTHES_5;
 		product.isBought = PlayerPrefs.GetInt(Kongregate.username +"_IS_CLOTHES_BOUGHT_5", 0) == 1 ? true : false;
 		
 		productList.Add(product);

@@ -253,23 +253,23 @@ public class ClothesMenu : ButtonManager
 
 		// Each outfit shows its price (normal) and its level. These texts are only written here;
 		// buy checks come from CanBuyManager.
-		l_clothesPage.FindChild ("requirements1").FindChild ("normal").GetComponent<TextMesh>().text = "" + 0;
-		l_clothesPage.FindChild ("requirements1").FindChild ("level").GetComponent<TextMesh>().text = "" + 0;
+		l_clothesPage.FindChild ("requirements1").FindChild ("normal").GetComponent<TextMesh>().text = "" + ClothesManager.PRICE_CLOTHES_0;
+		l_clothesPage.FindChild ("requirements1").FindChild ("level").GetComponent<TextMesh>().text = "" + ClothesManager.LEVEL_CLOTHES_0;
 
-		l_clothesPage.FindChild ("requirements2").FindChild ("normal").GetComponent<TextMesh>().text = "" + 100;
-		l_clothesPage.FindChild ("requirements2").FindChild ("level").GetComponent<TextMesh>().text = "" + 5;
+		l_clothesPage.FindChild ("requirements2").FindChild ("normal").GetComponent<TextMesh>().text = "" + ClothesManager.PRICE_CLOTHES_1;
+		l_clothesPage.FindChild ("requirements2").FindChild ("level").GetComponent<TextMesh>().text = "" + ClothesManager.LEVEL_CLOTHES_1;
 
-		l_clothesPage.FindChild ("requirements3").FindChild ("normal").GetComponent<TextMesh>().text = "" + 300;
-		l_clothesPage.FindChild ("requirements3").FindChild ("level").GetComponent<TextMesh>().text = "" + 10;
+		l_clothesPage.FindChild ("requirements3").FindChild ("normal").GetComponent<TextMesh>().text = "" + ClothesManager.PRICE_CLOTHES_2;
+		l_clothesPage.FindChild ("requirements3").FindChild ("level").GetComponent<TextMesh>().text = "" + ClothesManager.LEVEL_CLOTHES_2;
 
-		l_clothesPage.FindChild ("requirements4").FindChild ("normal").GetComponent<TextMesh>().text = "" + 600;
-		l_clothesPage.FindChild ("requirements4").FindChild ("level").GetComponent<TextMesh>().text = "" + 15;
+		l_clothesPage.FindChild ("requirements4").FindChild ("normal").GetComponent<TextMesh>().text = "" + ClothesManager.PRICE_CLOTHES_3;
+		l_clothesPage.FindChild ("requirements4").FindChild ("level").GetComponent<TextMesh>().text = "" + ClothesManager.LEVEL_CLOTHES_3;
         
-        l_clothesPage.FindChild ("requirements5").FindChild ("normal").GetComponent<TextMesh>().text = "" + 1000;
-        l_clothesPage.FindChild ("requirements5").FindChild ("level").GetComponent<TextMesh>().text = "" + 20;
+        l_clothesPage.FindChild ("requirements5").FindChild ("normal").GetComponent<TextMesh>().text = "" + ClothesManager.PRICE_CLOTHES_4;
+        l_clothesPage.FindChild ("requirements5").FindChild ("level").GetComponent<TextMesh>().text = "" + ClothesManager.LEVEL_CLOTHES_4;
 
-        l_clothesPage.FindChild ("requirements6").FindChild ("normal").GetComponent<TextMesh>().text = "" + 2000;
-        l_clothesPage.FindChild ("requirements6").FindChild ("level").GetComponent<TextMesh>().text = "" + 25;
+        l_clothesPage.FindChild ("requirements6").FindChild ("normal").GetComponent<TextMesh>().text = "" + ClothesManager.PRICE_CLOTHES_5;
+        l_clothesPage.FindChild ("requirements6").FindChild ("level").GetComponent<TextMesh>().text = "" + ClothesManager.LEVEL_CLOTHES_5;
 	}
 
 	// START

@@ -219,7 +219,7 @@ public class PlayerStats : MonoBehaviour {
 		// The level goes up before pricing, so level n costs 100 × n; levels 1–10 cost 5,500 in
 		// total. At 10 the product is marked bought.
 		s_addJumpPower ++;
-		s_money -= 100 * s_addJumpPower;
+		s_money -= BoosterManager.BOOSTER_START_PRICE * s_addJumpPower;
 
 		AchievementListener.instance.AddAchievementValue(1, AchievementListener.eAchievementCheckers.ACH_UPGRADE1);
 		
@@ -242,7 +242,7 @@ public class PlayerStats : MonoBehaviour {
 	public static void BuyDashPower()
 	{
 		s_addDashPower ++;
-		s_money -= 100 * s_addDashPower;
+		s_money -= BoosterManager.BOOSTER_START_PRICE * s_addDashPower;
 
 		AchievementListener.instance.AddAchievementValue(1, AchievementListener.eAchievementCheckers.ACH_UPGRADE2);
 		
@@ -265,7 +265,7 @@ public class PlayerStats : MonoBehaviour {
 	public static void BuyDashTime()
 	{
 		s_addDashTime ++;
-		s_money -= 100 * s_addDashTime;
+		s_money -= BoosterManager.BOOSTER_START_PRICE * s_addDashTime;
 
 		AchievementListener.instance.AddAchievementValue(1, AchievementListener.eAchievementCheckers.ACH_UPGRADE3);
 		
@@ -288,7 +288,7 @@ public class PlayerStats : MonoBehaviour {
 	public static void BuyGlideExpertise()
 	{
 		s_addGlide ++;
-		s_money -= 100 * s_addGlide;
+		s_money -= BoosterManager.BOOSTER_START_PRICE * s_addGlide;
 
 		AchievementListener.instance.AddAchievementValue(1, AchievementListener.eAchievementCheckers.ACH_UPGRADE4);
 		
