@@ -41,7 +41,7 @@ public class ControlPlayer : Controls {
 		float origGlide = -3;
 		float origSpeed = 13;
 		
-		// These plain values are overwritten below. Only s_speed is read back, on line 53.
+		// These plain values are overwritten below. Only s_speed is read back there.
 		jumpPower = origJumpPower;
 		boostPower = origBoostPower;
 		boostTime = origBoostTime;
